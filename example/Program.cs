@@ -10,11 +10,11 @@ var cellGrid = new GameObject().AddComponent<CellGrid>();
 cellGrid.cell = cell;
 cellGrid.dead = dead;
 
-// The player: seeding takes a frame a cell, then once the 2 s timer passes each frame is a generation.
-for (var frame = 1; frame <= 1012; frame++)
+// The player: seeding takes a frame a cell, then the 2 s timer passes every 121 frames and each time is a generation.
+for (var frame = 1; frame <= 1363; frame++)
 {
     PlayerLoop.RunFrame(1f / 60);
-    if (frame == 1000 || frame >= 1010)
+    if (frame >= 1000 && (frame - 1000) % 121 == 0)
     {
         Console.WriteLine($"frame {frame}: {cellGrid.grid.Cast<int>().Sum()} live");
         for (var y = 10; y >= 1; y--)

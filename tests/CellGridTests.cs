@@ -48,27 +48,29 @@ public class CellGridTests
     }
 
     [Fact]
-    public void EachFrameAfterTheTimerIsOneGeneration()
+    public void EachTwoSecondsAfterSeedingIsOneGeneration()
     {
         foreach (Transform child in cellGrid.transform)
         {
             Object.Destroy(child.gameObject);
         }
+        var row = cube.Where(position => position.y == 2 && position.z == 2).ToArray();
         foreach (var position in cube)
         {
-            var live = position.y == 2 && position.z == 2;
+            var live = row.Contains(position);
             var prefab = live ? cellGrid.cell : cellGrid.dead;
             prefab.transform.position = position;
             Object.Instantiate(prefab, cellGrid.transform, true);
             cellGrid.grid[(int)position.x, (int)position.y, (int)position.z] = live ? 1 : 0;
         }
         var plane = cube.Where(position => position.x == 2).ToArray();
-        for (var frame = 0; frame < 200 && cellGrid.grid[2, 1, 1] == 0; frame++)
-        {
-            RunFrames(1);
-        }
+        RunFrames(110);
+        Assert.Equivalent(row, LivePositions(), true);
+        RunFrames(11);
         Assert.Equivalent(plane, LivePositions(), true);
-        RunFrames(1);
+        RunFrames(119);
+        Assert.Equivalent(plane, LivePositions(), true);
+        RunFrames(2);
         Assert.Equivalent(plane.Where(position => position.y != 2 && position.z != 2), LivePositions(), true);
     }
 }

@@ -49,7 +49,7 @@ public class CellGrid : MonoBehaviour
                         grid[x, y, z] = 0;
                         Instantiate(dead.gameObject, transform, true);
                     }
-                    if (new Vector3(x,y,z) == new Vector3(gridLength-1, gridLength-1, gridLength-1))
+                    if (new Vector3(x,y,z) == new Vector3(gridLength, gridLength, gridLength))
                     {
                         gridInitialised = true;
                     }
@@ -172,6 +172,7 @@ public class CellGrid : MonoBehaviour
             {
                 CheckGrid();
                 UpdateGrid();
+                timer = 0;
             }
         }
     }
