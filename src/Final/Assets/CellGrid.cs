@@ -136,11 +136,11 @@ public class CellGrid : MonoBehaviour
                 cell.transform.position = child.transform.position;
                 var position = cell.transform.position;
 
-                int x3 = System.Convert.ToInt32(position.x);
-                int y3 = System.Convert.ToInt32(position.y);
-                int z3 = System.Convert.ToInt32(position.z);
+                int x = System.Convert.ToInt32(position.x);
+                int y = System.Convert.ToInt32(position.y);
+                int z = System.Convert.ToInt32(position.z);
 
-                grid[x3, y3, z3] = 1;
+                grid[x, y, z] = 1;
                 Destroy(child.gameObject);
                 Instantiate(cell, transform, true);
             }
@@ -150,11 +150,11 @@ public class CellGrid : MonoBehaviour
                 dead.transform.position = child.transform.position;
                 var position = dead.transform.position;
 
-                int x3 = System.Convert.ToInt32(position.x);
-                int y3 = System.Convert.ToInt32(position.y);
-                int z3 = System.Convert.ToInt32(position.z);
+                int x = System.Convert.ToInt32(position.x);
+                int y = System.Convert.ToInt32(position.y);
+                int z = System.Convert.ToInt32(position.z);
 
-                grid[x3, y3, z3] = 0;
+                grid[x, y, z] = 0;
                 Destroy(child.gameObject);
                 Instantiate(dead, transform, true);
             }
